@@ -92,6 +92,13 @@ namespace SyvaVo.Media.FFMpeg
         public extern static IntPtr avfilter_graph_alloc();
 
         /// <summary>
+        /// Removes a filter from its graph and frees it.
+        /// </summary>
+        [DllImport("avfilter-5.dll", CallingConvention = CallingConvention.Cdecl)]
+        [SuppressUnmanagedCodeSecurity]
+        public extern static void avfilter_free(IntPtr filter);
+
+        /// <summary>
         /// The returned name points into library-owned memory and must not be freed.
         /// </summary>
         [DllImport("avfilter-5.dll", CallingConvention = CallingConvention.Cdecl)]

@@ -3,6 +3,14 @@ using System;
 namespace SyvaVo.Media.FFMpeg
 {
     /// <summary>
+    /// An option of an AVClass; only its type is read.
+    /// </summary>
+    public struct AVOption
+    {
+        public AVOptionType type;
+    }
+
+    /// <summary>
     /// A single allowed range for an option. value_min and value_max bound the value, and str
     /// points to a native description string.
     /// </summary>

@@ -80,7 +80,7 @@ namespace SyvaVo.Media.FFMpeg
                     // The re-encoded video goes into a "temp" folder beside the output and keeps
                     // the output's extension. The folder is deleted with everything in it after
                     // the merge pass.
-                    out_video_file = dir + "\\temp."+ filetype; 
+                    out_video_file = Path.Combine(dir, "temp." + filetype);
                     // The first pass writes video only. audio_stream = -1 leaves out the original
                     // audio, so the external audio track can be muxed in by the second pass.
                     task.audio_stream = -1;
@@ -362,6 +362,27 @@ namespace SyvaVo.Media.FFMpeg
         }
 
         /// <summary>
+        /// 获取媒体时长
+        /// </summary>
+        /// <param name="path">媒体路径</param>
+        /// <param name="bvideo">true for the first video stream's duration, false for the whole file's</param>
+        /// <returns>the duration in microseconds, or -1 when it can't be read</returns>
+        public static long GetMediaDuration(string path, bool bvideo)
+        {
+            var mi = new MediaInfo();
+            mi.Open(path);
+            // MediaInfo gives milliseconds.
+            string ms = mi.Get(bvideo ? StreamKind.Video : StreamKind.General, 0, "Duration");
+            mi.Close();
+            double value;
+            if (!double.TryParse(ms, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                return -1;
+            }
+            return (long)(value * 1000);
+        }
+
+        /// <summary>
         /// 用户设置文件搜索路径
         /// </summary>
         /// <param name="lpName">环境变量的名称</param>
@@ -628,7 +649,7 @@ namespace SyvaVo.Media.FFMpeg
             // pixel_size is the byte width of one pixel. This only works for packed formats that
             // use a single plane, data[0].
             int pixel_size = AVUtil.av_image_get_linesize(pix_fmt, 1, 0);
-            int src_linesize = AVUtil.av_image_get_linesize(pix_fmt, src_pic.linesize[0], 0);
+            int src_linesize = src_pic.linesize[0];
             int dst_linesize = AVUtil.av_image_get_linesize(pix_fmt, width, 0);
             for (int y = top; y < top + height; y++)
             {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace SyvaVo.Media.FFMpeg
@@ -1397,6 +1398,206 @@ namespace SyvaVo.Media.FFMpeg
                     cmdargv.Add(arg);
                 }
             }
+            return 0;
+        }
+
+        /// <summary>
+        /// 获取音频流在音频列表中的位置
+        /// </summary>
+        /// <param name="task">转换任务</param>
+        /// <param name="index">the position in audioList of the stream whose index in the file is audio_stream, or -1</param>
+        public static void GetAudioIndex(ConvertTask task, out int index)
+        {
+            index = task.audioList == null ? -1 : task.audioList.FindIndex(s => s != null && s.index == task.audio_stream);
+        }
+
+        /// <summary>
+        /// 拼接输入的滤镜
+        /// </summary>
+        /// <param name="task">转换任务</param>
+        /// <param name="filter_complex">gets the input's video and audio chains, labelled [v&lt;i&gt;] and [a&lt;i&gt;], each ending in ';'</param>
+        /// <param name="temp_filter_complex">gets the pads that the concat filter takes from this input, in order</param>
+        /// <param name="input_index">the input's index on the command line</param>
+        /// <param name="bvideo_and_audio">true for a single VideoAndAudio input with a video stream; the chains are the same</param>
+        /// <returns>0, or -1 when a watermark image or subtitle file doesn't exist</returns>
+        private int SetTaskComplexFilter(ConvertTask task, ref string filter_complex, ref string temp_filter_complex, int input_index, bool bvideo_and_audio = false)
+        {
+            var ic = System.Globalization.CultureInfo.InvariantCulture;
+            // Only a concat filter needs the pads of a stream that is not filtered.
+            bool concat = task.clip_time_list != null && task.clip_time_list.Count > 1;
+            long start = concat ? task.clip_time_list[input_index].start_time : 0;
+            if (task.video_stream != -1)
+            {
+                var vf = new List<string>();
+                if (!task.crop_rect.IsEmpty)
+                {
+                    vf.Add(string.Format(ic, "crop={0}:{1}:{2}:{3}", task.crop_rect.Width, task.crop_rect.Height, task.crop_rect.X, task.crop_rect.Y));
+                }
+                if (task.brightness != 0 || task.contrast != 0 || task.saturation != 0)
+                {
+                    // The settings are percentages: 0 leaves the picture unchanged.
+                    vf.Add(string.Format(ic, "eq=brightness={0}:contrast={1}:saturation={2}", task.brightness / 100.0, 1 + task.contrast / 100.0, 1 + task.saturation / 100.0));
+                }
+                if (task.hflip)
+                {
+                    vf.Add("hflip");
+                }
+                if (task.vflip)
+                {
+                    vf.Add("vflip");
+                }
+                if (task.transpose != -1)
+                {
+                    vf.Add("transpose=" + task.transpose.ToString(ic));
+                }
+                string input = string.Format(ic, "[{0}:v:{1}]", input_index, task.video_stream);
+                if (!string.IsNullOrEmpty(task.warter_img_path))
+                {
+                    if (!File.Exists(task.warter_img_path))
+                    {
+                        return -1;
+                    }
+                    filter_complex += string.Format(ic, "movie={0},scale={1}:{2}[wm{3}];", FilterEscape(task.warter_img_path), task.Water_rect.Width, task.Water_rect.Height, input_index);
+                    if (vf.Count > 0)
+                    {
+                        filter_complex += input + string.Join(",", vf) + string.Format(ic, "[vw{0}];", input_index);
+                        input = string.Format(ic, "[vw{0}]", input_index);
+                        vf.Clear();
+                    }
+                    input += string.Format(ic, "[wm{0}]", input_index);
+                    vf.Add(string.Format(ic, "overlay={0}:{1}", task.Water_rect.X, task.Water_rect.Y));
+                }
+                if (task.list_water_text != null)
+                {
+                    foreach (VFDrawText text in task.list_water_text)
+                    {
+                        string x = text.x.ToString(ic);
+                        string y = text.y.ToString(ic);
+                        switch (text.move_type)
+                        {
+                            case DrawTextMoveType.left:
+                                x = string.Format(ic, "w-mod(t*{0},w+tw)", text.speed);
+                                break;
+                            case DrawTextMoveType.right:
+                                x = string.Format(ic, "mod(t*{0},w+tw)-tw", text.speed);
+                                break;
+                            case DrawTextMoveType.up:
+                                y = string.Format(ic, "h-mod(t*{0},h+th)", text.speed);
+                                break;
+                            case DrawTextMoveType.down:
+                                y = string.Format(ic, "mod(t*{0},h+th)-th", text.speed);
+                                break;
+                        }
+                        vf.Add(string.Format(ic, "drawtext=expansion=none:text={0}:fontsize={1}:fontcolor={2}:x={3}:y={4}", FilterEscape(text.text), text.fontsize, FilterEscape(text.fontcolor), FilterEscape(x), FilterEscape(y))
+                            + (string.IsNullOrEmpty(text.fontfile) ? "" : ":fontfile=" + FilterEscape(text.fontfile)));
+                    }
+                }
+                string subtitles = null;
+                if (task.sub_info != null && !string.IsNullOrEmpty(task.sub_info.subtitles_path))
+                {
+                    subtitles = task.sub_info.subtitles_path;
+                    if (!File.Exists(subtitles))
+                    {
+                        return -1;
+                    }
+                    if (subtitles.IndexOfAny("\\':,;[]".ToCharArray()) >= 0)
+                    {
+                        // A path that the filter graph would have to escape is read from a plain
+                        // copy, which the task's cleanup deletes.
+                        if (string.IsNullOrEmpty(task.sub_temp_path))
+                        {
+                            task.sub_temp_path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + Path.GetExtension(subtitles));
+                            File.Copy(subtitles, task.sub_temp_path, true);
+                        }
+                        subtitles = task.sub_temp_path;
+                    }
+                    // The style comes from the FontParam's fields, named as the ASS style's
+                    // (pFontname is Fontname); the play resolution is left to the script.
+                    object style = task.sub_info.subtitle_params;
+                    subtitles = "subtitles=" + FilterEscape(subtitles) + ":force_style=" + FilterEscape(string.Join(",", typeof(FontParam).GetFields()
+                        .Where(f => f.FieldType == typeof(string) && !f.Name.StartsWith("pPlayRes") && !string.IsNullOrEmpty((string)f.GetValue(style)))
+                        .Select(f => f.Name.Substring(1) + "=" + f.GetValue(style))));
+                }
+                else if (task.subtitle_stream != -1)
+                {
+                    subtitles = "subtitles=" + FilterEscape(task.in_file) + ":si=" + task.subtitle_stream.ToString(ic);
+                }
+                if (subtitles != null)
+                {
+                    // A clip starts at 0, so its subtitles are looked up at its time in the file.
+                    vf.Add(start > 0 ? string.Format(ic, "setpts=PTS+{0}/TB,{1},setpts=PTS-STARTPTS", start / 1000000.0, subtitles) : subtitles);
+                }
+                if (task.pts_rate != 1)
+                {
+                    vf.Add(string.Format(ic, "setpts=PTS/{0}", task.pts_rate));
+                }
+                if (vf.Count == 0)
+                {
+                    temp_filter_complex += input;
+                }
+                else
+                {
+                    filter_complex += input + string.Join(",", vf) + string.Format(ic, "[v{0}];", input_index);
+                    temp_filter_complex += string.Format(ic, "[v{0}]", input_index);
+                }
+            }
+            if (task.audio_stream != -1)
+            {
+                var af = new List<string>();
+                if (task.pts_rate != 1)
+                {
+                    af.Add(string.Format(ic, "atempo={0}", task.pts_rate));
+                }
+                if (task.volume != 100)
+                {
+                    af.Add(string.Format(ic, "volume={0}", task.volume / 100.0));
+                }
+                if (task.adelay != 0)
+                {
+                    // adelay is in milliseconds, for every channel.
+                    af.Add(string.Format(ic, "adelay=delays={0}:all=1", task.adelay));
+                }
+                int audio_index;
+                GetAudioIndex(task, out audio_index);
+                string input = string.Format(ic, "[{0}:a:{1}]", input_index, Math.Max(audio_index, 0));
+                if (af.Count > 0)
+                {
+                    filter_complex += input + string.Join(",", af) + string.Format(ic, "[a{0}];", input_index);
+                    temp_filter_complex += string.Format(ic, "[a{0}]", input_index);
+                }
+                else if (concat)
+                {
+                    temp_filter_complex += input;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Quotes a value for a filter option and escapes it for the filter graph, so that its
+        /// ':', ',', ';', '[', ']', '\' and '\'' are read as text.
+        /// </summary>
+        private static string FilterEscape(string value)
+        {
+            return System.Text.RegularExpressions.Regex.Replace("'" + value.Replace("'", "'\\''") + "'", @"[\\'\[\],;]", @"\$0");
+        }
+
+        /// <summary>
+        /// 拼接3D转换命令
+        /// </summary>
+        /// <returns>0, or -1 when the input layout can't be read as a stereo pair (2D and anaglyph) or the output layout is not one the stereo3d filter writes</returns>
+        private int Set3DParam(ConvertTask task, List<string> cmdargv)
+        {
+            Info3D info = task.info_3D;
+            if (info == null || info.in_type == Type3D.d2 || info.in_type == Type3D.arcc || info.in_type == Type3D.arccr || info.out_type == Type3D.arccr)
+            {
+                return -1;
+            }
+            SetTaskTimes(cmdargv);
+            cmdargv.Add("-vf");
+            // Plain 2D keeps the left view.
+            cmdargv.Add("stereo3d=" + info.in_type + ":" + (info.out_type == Type3D.d2 ? "ml" : info.out_type.ToString()));
+            SetCommonParams(task, cmdargv);
             return 0;
         }
 

@@ -595,5 +595,113 @@ namespace SyvaVo.Media.FFMpeg
             }
             return 0;
         }
+
+        /// <summary>
+        /// -map: a stream of an input file ("0:v:0", "1:a"), a filter graph output ("[v]"), or,
+        /// with a leading '-', disables the maps already given for those streams.
+        /// </summary>
+        static int opt_map(OptionsContext optctx, string opt, string arg, BaseClass obj)
+        {
+            var converter = (VideoConvert)obj;
+            bool negative = arg.StartsWith("-");
+            string map = negative ? arg.Substring(1) : arg;
+            if (optctx.stream_maps == null)
+                optctx.stream_maps = new List<StreamMap>();
+            if (map.StartsWith("["))
+            {
+                int end = map.IndexOf(']');
+                if (end < 0)
+                {
+                    System.Console.Write("Invalid output link label: {0}.\n", map);
+                    return AVERROR.EINVAL;
+                }
+                optctx.stream_maps.Add(new StreamMap { linklabel = map.Substring(1, end - 1) });
+                return 0;
+            }
+            int p = map.IndexOf(':');
+            int file_idx = 0;
+            if (!CommonClass.atoi(p < 0 ? map : map.Substring(0, p), ref file_idx) || file_idx < 0 || file_idx >= converter.nb_input_files)
+            {
+                System.Console.Write("Invalid input file index: {0}.\n", file_idx);
+                return AVERROR.EINVAL;
+            }
+            string spec = p < 0 ? "" : map.Substring(p + 1);
+            if (negative)
+            {
+                foreach (StreamMap m in optctx.stream_maps)
+                    if (m.file_index == file_idx && (spec == "" || m.specifier == spec))
+                        m.disabled = 1;
+            }
+            else
+                optctx.stream_maps.Add(new StreamMap { file_index = file_idx, specifier = spec });
+            return 0;
+        }
+
+        /// <summary>
+        /// -filter_complex: adds a filter graph with that description to the engine.
+        /// </summary>
+        static int opt_filter_complex(OptionsContext optctx, string opt, string arg, BaseClass obj)
+        {
+            var converter = (VideoConvert)obj;
+            converter.filtergraphs.Add(new FilterGraph { index = converter.nb_filtergraphs++, graph_desc = arg });
+            return 0;
+        }
+
+        /// <summary>
+        /// -channel_layout: sets the codec option to the layout's value and -ac to its channel
+        /// count, for the same stream specifier.
+        /// </summary>
+        static int opt_channel_layout(OptionsContext optctx, string opt, string arg, BaseClass obj)
+        {
+            ulong layout = AVUtil.av_get_channel_layout(arg);
+            if (layout == 0)
+            {
+                System.Console.Write("Unknown channel layout: {0}\n", arg);
+                return AVERROR.EINVAL;
+            }
+            AVUtil.av_dict_set(ref optctx.g.codec_opts, opt, layout.ToString(System.Globalization.CultureInfo.InvariantCulture), 0);
+            int p = opt.IndexOf(':');
+            return CMDUtils.parse_option(optctx, "ac" + (p < 0 ? "" : opt.Substring(p)), AVUtil.av_get_channel_layout_nb_channels(layout).ToString(System.Globalization.CultureInfo.InvariantCulture), options, obj);
+        }
+
+        /// <summary>
+        /// Refuses (-1) to write over an existing file unless -y was given.
+        /// </summary>
+        static int assert_file_overwrite(string filename, VideoConvert converter)
+        {
+            if (converter.file_overwrite == 0 && System.IO.File.Exists(filename))
+            {
+                System.Console.Write("File '{0}' already exists. Exiting.\n", filename);
+                return -1;
+            }
+            return 0;
+        }
+
+        static int METADATA_CHECK_INDEX(int index, uint nb_elems, string desc)
+        {
+            if (index < 0 || index >= nb_elems)
+            {
+                System.Console.Write("Invalid {0} index {1} while processing metadata maps.\n", desc, index);
+                return -1;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Adds a stream of the given type to the output context oc, fed by the input stream
+        /// source_index (-1 for none).
+        /// </summary>
+        static int new_output_stream(OptionsContext o, ref AVFormatContext oc, AVMediaType type, int source_index, out OutputStream ost, VideoConvert converter)
+        {
+            ost = null;
+            IntPtr st = AVFormatDll.avformat_new_stream(ref oc, IntPtr.Zero);
+            if (st == IntPtr.Zero)
+            {
+                System.Console.Write("Could not alloc stream.\n");
+                return -1;
+            }
+            ost = new OutputStream { st = st, index = (int)oc.nb_streams - 1, source_index = source_index };
+            return 0;
+        }
     }
 }

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using Apowersoft.Infrastructure;
 using Apowersoft.Utils.ID3;
 
-    public struct UStruct1{
+    public struct U{
     
       public object dst_ptr;
     

@@ -1,0 +1,14 @@
+using System;
+
+namespace SyvaVo.Media.FFMpeg
+{
+    /// <summary>
+    /// Callback that aborts blocking I/O when it returns nonzero; opaque is handed back to it.
+    /// </summary>
+    public struct AVIOInterruptCB
+    {
+        public IntPtr callback;
+
+        public IntPtr opaque;
+    }
+}
