@@ -1425,7 +1425,8 @@ namespace SyvaVo.Media.FFMpeg
             var ic = System.Globalization.CultureInfo.InvariantCulture;
             // Only a concat filter needs the pads of a stream that is not filtered.
             bool concat = task.clip_time_list != null && task.clip_time_list.Count > 1;
-            long start = concat ? task.clip_time_list[input_index].start_time : 0;
+            // A clip's input is read from its start time (a negative one is not written).
+            long start = task.clip_time_list != null && task.clip_time_list.Count > input_index ? Math.Max(0, task.clip_time_list[input_index].start_time) : 0;
             if (task.video_stream != -1)
             {
                 var vf = new List<string>();
