@@ -5,10 +5,6 @@ namespace SyvaVo.Media.FFMpeg
     /// </summary>
     public enum AVMediaType
     {
-        AVMEDIA_TYPE_VIDEO = 0,
-
-        AVMEDIA_TYPE_AUDIO = 1,
-
         AVMEDIA_TYPE_ATTACHMENT = 4,
     }
 }
