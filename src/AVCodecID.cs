@@ -14,6 +14,8 @@ namespace SyvaVo.Media.FFMpeg
 
         AV_CODEC_ID_H263 = 4,
 
+        AV_CODEC_ID_MJPEG = 7,
+
         AV_CODEC_ID_MPEG4 = 12,
 
         AV_CODEC_ID_MSMPEG4V3 = 16,

@@ -889,8 +889,8 @@ namespace SyvaVo.Media.FFMpeg
 
         #region eval.h
         /// <summary>
-        /// Delegates of this type handed to av_expr_parse must stay alive for every later
-        /// av_expr_eval on the same expression.
+        /// av_expr_parse takes these as function pointers (Marshal.GetFunctionPointerForDelegate);
+        /// the delegates must stay alive for every later av_expr_eval on the same expression.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate double Funcs1Callback(IntPtr ptr, double d);
@@ -916,9 +916,9 @@ namespace SyvaVo.Media.FFMpeg
             ref IntPtr expr, string s,
             [MarshalAs(UnmanagedType.LPArray)] string[] const_names,
             [MarshalAs(UnmanagedType.LPArray)]string[] func1_names,
-            [MarshalAs(UnmanagedType.LPArray)] Funcs1Callback[] funcs1,
-            string func2_names,
-            [MarshalAs(UnmanagedType.LPArray)] Funcs2Callback[] funcs2, Int32 log_offset, IntPtr log_ctx);
+            [MarshalAs(UnmanagedType.LPArray)] IntPtr[] funcs1,
+            [MarshalAs(UnmanagedType.LPArray)] string[] func2_names,
+            [MarshalAs(UnmanagedType.LPArray)] IntPtr[] funcs2, Int32 log_offset, IntPtr log_ctx);
         /// <summary>
         /// const_values must follow the same order as the const_names given to av_expr_parse.
         /// </summary>

@@ -392,8 +392,7 @@ namespace SyvaVo.Media.FFMpeg
         {
             bool value = false;
             // Only the machine-level variable is read and written, which needs administrator
-            // rights. When the path is not found, the variable is replaced by pathValue alone, not
-            // appended to.
+            // rights. When the path is not found, pathValue is appended as a new ';' entry.
             string oldValue = Environment.GetEnvironmentVariable(lpName, EnvironmentVariableTarget.Machine);
 
             if (oldValue != null)
@@ -411,7 +410,7 @@ namespace SyvaVo.Media.FFMpeg
 
             if (!value)
             {
-                Environment.SetEnvironmentVariable(lpName, pathValue, EnvironmentVariableTarget.Machine);
+                Environment.SetEnvironmentVariable(lpName, string.IsNullOrEmpty(oldValue) ? pathValue : oldValue + ";" + pathValue, EnvironmentVariableTarget.Machine);
             }
 
             byte[] xx = Encoding.UTF8.GetBytes("哈哈哈");
@@ -582,9 +581,9 @@ namespace SyvaVo.Media.FFMpeg
         /// </summary>
         public static int compute_mod(int a, int b)
         {
-            // Only one b is added, so the result is in [0, b) for any negative a when b > 0.
-            // compute_mod(-1, 5) = 4.
-            return a < 0 ? a % b + b : a % b;
+            // The result is in [0, b) for any negative a when b > 0: compute_mod(-1, 5) = 4 and
+            // compute_mod(-5, 5) = 0.
+            return a < 0 ? (a % b + b) % b : a % b;
         }
 
         /// <summary>
@@ -778,7 +777,7 @@ namespace SyvaVo.Media.FFMpeg
                 case "pcm_s16be":
                     return AVCodecID.AV_CODEC_ID_PCM_S16BE;
                 case "mjpeg":
-                    return AVCodecID.AV_CODEC_ID_MPEG4;
+                    return AVCodecID.AV_CODEC_ID_MJPEG;
                 default:
                     return AVCodecID.AV_CODEC_ID_NONE;
             }
@@ -1023,7 +1022,7 @@ namespace SyvaVo.Media.FFMpeg
             }
             if (0 != (list_task[0].concat_type & ConcatType.Audio))
             {
-                // bConvert means the target codec has a profile/level rule in
+                // bConvert means a target codec (audio or video) has a profile/level rule in
                 // CheckStateByProfileLevel, so source profiles can be compared.
                 if (CheckStateByProfileLevel(new AudioStreamInfo() { codec_id = CommonClass.GetCodecIDbyName(list_task[0].out_acname) }) == -1)
                 {
@@ -1038,7 +1037,7 @@ namespace SyvaVo.Media.FFMpeg
             {
                 if (0 != (list_task[0].concat_type & ConcatType.Video))
                 {
-                    if (CheckStateByProfileLevel(new VideoStreamInfo() { codec_id = CommonClass.GetCodecIDbyName(list_task[0].out_vcname) }) == -1)
+                    if (!bConvert && CheckStateByProfileLevel(new VideoStreamInfo() { codec_id = CommonClass.GetCodecIDbyName(list_task[0].out_vcname) }) == -1)
                     {
                         bConvert = false;
                     }
@@ -1077,7 +1076,7 @@ namespace SyvaVo.Media.FFMpeg
                                     }
 
                                     ConvertTask.GetAudioIndex(v2, out nIndex_Audio2);
-                                    if (v1.audioList[nIndex_Audio].Profile != v2.audioList[nIndex_Audio2].Profile)
+                                    if (0 <= nIndex_Audio2 && v1.audioList[nIndex_Audio].Profile != v2.audioList[nIndex_Audio2].Profile)
                                     {
                                         bConvertAudioChanged = true;
                                         bConverVideosChanged = true;
@@ -1093,7 +1092,10 @@ namespace SyvaVo.Media.FFMpeg
                             for (int j = i + 1; j < list_task.Count; j++)
                             {
                                 var v2 = list_task[j];
-                                // v2 is not null-checked here, unlike in the audio loop.
+                                if (null == v2 || null == v2.video_info)
+                                {
+                                    continue;
+                                }
                                 if (v1.video_info.Profile != v2.video_info.Profile || v1.video_info.Level != v2.video_info.Level)
                                 {
                                     bConverVideoChanged = true;
@@ -1112,7 +1114,7 @@ namespace SyvaVo.Media.FFMpeg
                 {
                     foreach (var task in list_task)
                     {
-
+                        if (null == task) continue;
                         nIndex_Audio = -1;
 
                         // Once any file needs its video converted, the others that are not on the
@@ -1390,7 +1392,7 @@ namespace SyvaVo.Media.FFMpeg
         /// 用于判断是否为 Windows Server 2003 R2 的系统度量索引
         /// </summary>
         public const int SM_SERVERR2 = 89;
-        [DllImport("kernel32.dll")]
+        [DllImport("user32.dll")]
         public static extern int GetSystemMetrics(int nIndex);
         public static bool bServerSystem = false;//是否是服务器版本
         public static string SystemName = "";//系统版本

@@ -935,9 +935,9 @@ namespace SyvaVo.Media.FFMpeg
             }
             cmdargv.Add("-i");
             cmdargv.Add(task.in_file);
-            // This comparison is case-sensitive, unlike the .ts check above. For .flac output the
-            // streams are not stream-copied.
-            if (string.Compare(out_ext, ".flac") != 0)
+            // For .flac output (in any case, like the .ts check above) the streams are not
+            // stream-copied.
+            if (string.Compare(out_ext, ".flac", true) != 0)
             {
                 cmdargv.Add("-c");
                 cmdargv.Add("copy");

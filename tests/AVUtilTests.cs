@@ -33,6 +33,17 @@ namespace SyvaVo.Media.FFMpeg.Tests
         }
 
         [Fact]
+        public void Expressions_call_the_given_two_argument_functions()
+        {
+            AVUtil.Funcs2Callback add = (opaque, a, b) => a + b;
+            IntPtr expr = IntPtr.Zero;
+            Assert.Equal(0, AVUtil.av_expr_parse(ref expr, "add(x,2)*3", ["x", null], null, null, ["add", null], [Marshal.GetFunctionPointerForDelegate(add)], 0, IntPtr.Zero));
+            Assert.Equal(15.0, AVUtil.av_expr_eval(expr, [3.0], IntPtr.Zero));
+            AVUtil.av_expr_free(expr);
+            GC.KeepAlive(add);
+        }
+
+        [Fact]
         public void Filter_graph_is_built_through_the_utf8_marshaler()
         {
             Assert.NotEqual(IntPtr.Zero, AVFilterDll.avfilter_get_by_name("scale"));

@@ -192,6 +192,16 @@ namespace SyvaVo.Media.FFMpeg.Tests
             var audio = Plan(Part(578, 30, 1), Part(578, 30, 2));
             Assert.Equal(("copy", "copy", false), (audio[0].out_vcname, audio[0].out_acname, audio[0].bConvert_Audio_Merge));
             Assert.Equal(("copy", "aac", true), (audio[1].out_vcname, audio[1].out_acname, audio[1].bConvert_Audio_Merge));
+
+            ConvertTask Mjpeg() { var t = Part(578, 30, 1); t.out_vcname = "mjpeg"; t.video_info.codec_id = AVCodecID.AV_CODEC_ID_MJPEG; return t; }
+            Assert.All(Plan(Mjpeg(), Mjpeg()), t => Assert.Equal(("copy", false), (t.out_vcname, t.bConvert_Video_Merge)));
+
+            // An entry that is missing, or an audio stream that is not in the file's list, is skipped.
+            var skipped = Plan(Part(578, 30, 1), null, Part(100, 40, 1));
+            Assert.Equal(("copy", "libx264"), (skipped[0].out_vcname, skipped[2].out_vcname));
+            var other_audio = Part(578, 30, 2);
+            other_audio.audioList[0].index = 2;
+            Assert.All(Plan(Part(578, 30, 1), other_audio, null), t => Assert.True(t == null || t.out_acname == "copy"));
         }
 
         [Fact]

@@ -3,8 +3,8 @@
  * The build compiles this file into one shared library, linked against the FFmpeg 5.1 and SDL2
  * libraries served here, and places it beside the assemblies under each DLL name: avutil-54.dll,
  * avcodec-56.dll, avformat-56.dll, avfilter-5.dll, avdevice-56.dll, swscale-3.dll,
- * swresample-1.dll, SDL2.dll, kernel32.dll, mpr.dll and msvcrt.dll. A function that this file
- * does not define resolves through the linked libraries (and the C library, for memset).
+ * swresample-1.dll, SDL2.dll, kernel32.dll, user32.dll, mpr.dll and msvcrt.dll. A function that
+ * this file does not define resolves through the linked libraries (and the C library, for memset).
  */
 #include <string.h>
 
@@ -37,7 +37,7 @@ int GetVersionEx(OSVERSIONINFOEX *info)
     return 1;
 }
 
-/* kernel32.dll, a plain stand-in: no system metric is set. */
+/* user32.dll, a plain stand-in: no system metric is set. */
 int GetSystemMetrics(int index) { (void)index; return 0; }
 
 /* mpr.dll, a plain stand-in: no network drive is mapped (ERROR_NOT_CONNECTED). */
