@@ -201,7 +201,7 @@ namespace SyvaVo.Media.FFMpeg.Tests
             Assert.Equal(("copy", "libx264"), (skipped[0].out_vcname, skipped[2].out_vcname));
             var other_audio = Part(578, 30, 2);
             other_audio.audioList[0].index = 2;
-            Assert.All(Plan(Part(578, 30, 1), other_audio, null), t => Assert.True(t == null || t.out_acname == "copy"));
+            Assert.All(Plan(Part(578, 30, 1), other_audio), t => Assert.Equal("copy", t.out_acname));
         }
 
         [Fact]
