@@ -62,7 +62,7 @@ namespace SyvaVo.Media.FFMpeg
                 {
                     return -1;
                 }
-                string ormpeg_out_file = task.out_file ?? "";
+                string orig_out_file = task.out_file ?? "";
 
                 long duration = 0;
                 string out_video_file = null;
@@ -110,13 +110,13 @@ namespace SyvaVo.Media.FFMpeg
                         // length. With 60 s of audio and 180 s of video the ratio is 60 / 240 =
                         // 0.25, so the video pass fills the first 75%. When the audio is longer
                         // than the video, the ratio is fixed at 0.5.
-                        video_audio_ratio = (double)task.external_audioinfo.duration / (double)(duration + task.external_audioinfo.duration);
+                        video_audio_ratio = (double)task.external_audioinfo.duration / (duration + task.external_audioinfo.duration);
                     }
                     vc = new VideoConvert();
-                    // temp holds the caller's handler for the static progress forwarder. Because
-                    // it is static, two merges running at the same time would overwrite each
-                    // other's handler and ratio.
-                    temp = VideoConvertProgressEvent;
+                    // caller_progress_event holds the caller's handler for the static progress
+                    // forwarder. Because it is static, two merges running at the same time would
+                    // overwrite each other's handler and ratio.
+                    caller_progress_event = VideoConvertProgressEvent;
                     vc.VideoConvertProgressEvent += SetContactVideoAndAudio_ConvertProgress;
                     vc.ResourceCleanupRegister(task);
 
@@ -144,7 +144,7 @@ namespace SyvaVo.Media.FFMpeg
                     video_audio_ratio = 1.0;
                 }
 
-                task.out_file = ormpeg_out_file;
+                task.out_file = orig_out_file;
                 task.convert_type = ConvertType.ContactVideoandAudio;
                 var task2 = task.DeepClone<ConvertTask>();
                 if(null == task2)
@@ -177,7 +177,7 @@ namespace SyvaVo.Media.FFMpeg
                 // Selects the first audio stream for the merge pass, which is taken to be the
                 // external track.
                 task2.audio_stream = 0;
-                task2.out_file = ormpeg_out_file;
+                task2.out_file = orig_out_file;
                 if(true == bvideoconvert)
                 {
                     if (null == vc || vc.ConvertState == Taskstate.TASK_STOP)
@@ -192,7 +192,7 @@ namespace SyvaVo.Media.FFMpeg
                 }
                 
                 vc = new VideoConvert();
-                temp = VideoConvertProgressEvent;
+                caller_progress_event = VideoConvertProgressEvent;
                 vc.VideoConvertProgressEvent += SetContactVideoAndAudio_ConvertProgress;
                 vc.ResourceCleanupRegister(task2);
                 
@@ -216,38 +216,38 @@ namespace SyvaVo.Media.FFMpeg
             return iret;
         }
 
-        private static VideoProgressEventHandler temp;
+        private static VideoProgressEventHandler caller_progress_event;
         private static void SetContactVideoAndAudio_ConvertProgress(Progress_EventData data, EventArgs e)
         {
             // The video_finish flag picks which half of the bar an event belongs to, so it has to
             // be flipped exactly between the two VideoConvertInit calls.
-            if (data.duration > 0 && data.currentTime >= 0 && null != temp && false == video_finish)
+            if (data.duration > 0 && data.currentTime >= 0 && null != caller_progress_event && false == video_finish)
             {
                 // Video pass: scales the inner progress into the first (1 - video_audio_ratio)
                 // share of the bar, and stretches remaining time by the same share so it covers
                 // the merge pass too. With ratio 0.25 and inner progress 40 of 100, the bar shows
                 // 30 of 100.
-                temp(new Progress_EventData() { currentTime = data.currentTime * (1 - video_audio_ratio), duration = data.duration, taskstate = Taskstate.TASK_PROCESS, elapsed_time = data.elapsed_time, remaining_time = (long)((data.elapsed_time + data.remaining_time) / (1 - video_audio_ratio)) - data.elapsed_time }, null);
+                caller_progress_event(new Progress_EventData() { currentTime = data.currentTime * (1 - video_audio_ratio), duration = data.duration, taskstate = Taskstate.TASK_PROCESS, elapsed_time = data.elapsed_time, remaining_time = (long)((data.elapsed_time + data.remaining_time) / (1 - video_audio_ratio)) - data.elapsed_time }, null);
                 used_time = data.elapsed_time;
             }
 
-            if (data.duration > 0 && data.currentTime >= 0 && null != temp && true == video_finish)
+            if (data.duration > 0 && data.currentTime >= 0 && null != caller_progress_event && true == video_finish)
             {
                 // Merge pass: places the inner progress after the video share and adds the elapsed
                 // time saved in used_time. With ratio 0.25 and inner progress 40 of 100, the bar
                 // shows 10 + 75 = 85 of 100.
-                temp(new Progress_EventData() { currentTime = data.currentTime * video_audio_ratio + data.duration * (1 - video_audio_ratio), duration = data.duration, taskstate = Taskstate.TASK_PROCESS, elapsed_time = used_time + data.elapsed_time, remaining_time = data.remaining_time }, null);
+                caller_progress_event(new Progress_EventData() { currentTime = data.currentTime * video_audio_ratio + data.duration * (1 - video_audio_ratio), duration = data.duration, taskstate = Taskstate.TASK_PROCESS, elapsed_time = used_time + data.elapsed_time, remaining_time = data.remaining_time }, null);
             }
         }
 
         /// <summary>
         /// Passes progress through unchanged, and only while video_finish is false.
         /// </summary>
-        private static void SetContactVideoAndAudio_ConvertProgress1(Progress_EventData data, EventArgs e)
+        private static void SetContactVideoAndAudioNoConvert_ConvertProgress(Progress_EventData data, EventArgs e)
         {
-            if (data.duration > 0 && data.currentTime >= 0 && null != temp && false == video_finish)
+            if (data.duration > 0 && data.currentTime >= 0 && null != caller_progress_event && false == video_finish)
             {
-                temp(new Progress_EventData() { currentTime = data.currentTime, duration = data.duration, taskstate = Taskstate.TASK_PROCESS }, null);
+                caller_progress_event(new Progress_EventData() { currentTime = data.currentTime, duration = data.duration, taskstate = Taskstate.TASK_PROCESS }, null);
             }
         }
         /// <summary>
@@ -258,9 +258,7 @@ namespace SyvaVo.Media.FFMpeg
         {
             task.convert_type = ConvertType.ContactVideoandAudio;
 
-            long duration = 0;
-            duration = CommonClass.GetMediaDuration(task.in_file, false);
-            task.duration = duration;
+            task.duration = CommonClass.GetMediaDuration(task.in_file, false);
             task.out_vcname = "copy";
             task.out_acname = "copy";
             // volume 256 is the value set for the copy path. Note that CheckMergeAudioConvertState
@@ -280,8 +278,8 @@ namespace SyvaVo.Media.FFMpeg
 
             task.audio_stream = 0;
             vc = new VideoConvert();
-            temp = VideoConvertProgressEvent;
-            vc.VideoConvertProgressEvent += new VideoProgressEventHandler(SetContactVideoAndAudio_ConvertProgress1);
+            caller_progress_event = VideoConvertProgressEvent;
+            vc.VideoConvertProgressEvent += new VideoProgressEventHandler(SetContactVideoAndAudioNoConvert_ConvertProgress);
             vc.ResourceCleanupRegister(task);
             return vc.VideoConvertInit(task);
         }
@@ -412,8 +410,6 @@ namespace SyvaVo.Media.FFMpeg
             {
                 Environment.SetEnvironmentVariable(lpName, string.IsNullOrEmpty(oldValue) ? pathValue : oldValue + ";" + pathValue, EnvironmentVariableTarget.Machine);
             }
-
-            byte[] xx = Encoding.UTF8.GetBytes("哈哈哈");
 
             // Returns true only when the variable was written, meaning pathValue was not already
             // one of the ';'-separated entries.
@@ -959,10 +955,10 @@ namespace SyvaVo.Media.FFMpeg
         /// <param name="list_task"></param>
         public static void CheckMergeVideosAudiosState(List<ConvertTask> list_task)
         {
-            bool bConverVideosChanged = false;//视频是否需要转换
-            bool bConverVideoChanged = false;//视频是否需要转换
+            bool bConvertChanged = false;//是否有任务需要转换
+            bool bConvertVideoChanged = false;//视频是否需要转换
             bool bConvertAudioChanged = false;//音频是否需要转换
-            bool bConvert = false;//是否按编码标准比对
+            bool bCompareProfile = false;//是否按编码标准比对
             bool bVFR = false;//是否是VFR的视频文件
             // First pass: each task is judged on its own, and its flags are merged into list-wide
             // flags.
@@ -976,10 +972,10 @@ namespace SyvaVo.Media.FFMpeg
                     }
                     if (task.bConvert_Video_Merge)
                     {
-                        bConverVideoChanged = true;
+                        bConvertVideoChanged = true;
                     }
 
-                    bConverVideosChanged = true;
+                    bConvertChanged = true;
                 }
             }
             //先获取第一个任务的标志
@@ -1007,8 +1003,8 @@ namespace SyvaVo.Media.FFMpeg
                             v1.video_info.in_framerate_tbr != v2.video_info.in_framerate_tbr)
                         {
                             //如果两个文件的时间基，时间戳不一样后，任务进行转码。（保险起见）
-                            bConverVideoChanged = true;
-                            bConverVideosChanged = true;
+                            bConvertVideoChanged = true;
+                            bConvertChanged = true;
                             bVFR = true;
 
                             break;
@@ -1022,38 +1018,38 @@ namespace SyvaVo.Media.FFMpeg
             }
             if (0 != (list_task[0].concat_type & ConcatType.Audio))
             {
-                // bConvert means a target codec (audio or video) has a profile/level rule in
-                // CheckStateByProfileLevel, so source profiles can be compared.
+                // bCompareProfile means a target codec (audio or video) has a profile/level rule
+                // in CheckStateByProfileLevel, so source profiles can be compared.
                 if (CheckStateByProfileLevel(new AudioStreamInfo() { codec_id = CommonClass.GetCodecIDbyName(list_task[0].out_acname) }) == -1)
                 {
-                    bConvert = false;
+                    bCompareProfile = false;
                 }
                 else
                 {
-                    bConvert = true;
+                    bCompareProfile = true;
                 }
             }
             if (!bVFR)
             {
                 if (0 != (list_task[0].concat_type & ConcatType.Video))
                 {
-                    if (!bConvert && CheckStateByProfileLevel(new VideoStreamInfo() { codec_id = CommonClass.GetCodecIDbyName(list_task[0].out_vcname) }) == -1)
+                    if (!bCompareProfile && CheckStateByProfileLevel(new VideoStreamInfo() { codec_id = CommonClass.GetCodecIDbyName(list_task[0].out_vcname) }) == -1)
                     {
-                        bConvert = false;
+                        bCompareProfile = false;
                     }
                     else
                     {
-                        bConvert = true;
+                        bCompareProfile = true;
                     }
                 }
             }
-            if (bConvert)
+            if (bCompareProfile)
             {
                 //根据音视频的编码标准进行匹配
                 int nIndex_Audio = -1;
                 int nIndex_Audio2 = -1;
                 // Profiles are only compared when at least one of the change flags is still false.
-                if (false == bConverVideosChanged || false == bConvertAudioChanged || false == bConverVideoChanged)
+                if (false == bConvertChanged || false == bConvertAudioChanged || false == bConvertVideoChanged)
                 {
                     for (int i = 0; i < (list_task.Count - 1); i++)
                     {
@@ -1079,7 +1075,7 @@ namespace SyvaVo.Media.FFMpeg
                                     if (0 <= nIndex_Audio2 && v1.audioList[nIndex_Audio].Profile != v2.audioList[nIndex_Audio2].Profile)
                                     {
                                         bConvertAudioChanged = true;
-                                        bConverVideosChanged = true;
+                                        bConvertChanged = true;
                                         break;
                                     }
                                 }
@@ -1087,7 +1083,7 @@ namespace SyvaVo.Media.FFMpeg
 
                         }
 
-                        if (0 != (v1.concat_type & ConcatType.Video) && null != v1.video_info && false == bConverVideoChanged)
+                        if (0 != (v1.concat_type & ConcatType.Video) && null != v1.video_info && false == bConvertVideoChanged)
                         {
                             for (int j = i + 1; j < list_task.Count; j++)
                             {
@@ -1098,8 +1094,8 @@ namespace SyvaVo.Media.FFMpeg
                                 }
                                 if (v1.video_info.Profile != v2.video_info.Profile || v1.video_info.Level != v2.video_info.Level)
                                 {
-                                    bConverVideoChanged = true;
-                                    bConverVideosChanged = true;
+                                    bConvertVideoChanged = true;
+                                    bConvertChanged = true;
                                     break;
                                 }
                             }
@@ -1110,7 +1106,7 @@ namespace SyvaVo.Media.FFMpeg
                 }
 
 
-                if (bConverVideosChanged == true)
+                if (bConvertChanged == true)
                 {
                     foreach (var task in list_task)
                     {
@@ -1120,7 +1116,7 @@ namespace SyvaVo.Media.FFMpeg
                         // Once any file needs its video converted, the others that are not on the
                         // reference profile/level (result 1) are converted as well, so all parts
                         // match.
-                        if (false == bVFR && bConverVideoChanged == true && task.bConvert_Video_Merge == false && null != task.video_info && CheckStateByProfileLevel(task.video_info) == 1)
+                        if (false == bVFR && bConvertVideoChanged == true && task.bConvert_Video_Merge == false && null != task.video_info && CheckStateByProfileLevel(task.video_info) == 1)
                         {
                             task.bConvert_Video_Merge = true;
                             task.bConvert = true;
@@ -1140,7 +1136,7 @@ namespace SyvaVo.Media.FFMpeg
             }
             // Streams that do not need conversion are marked "copy" so they are joined without
             // re-encoding. A mismatch in time base forces the video of every task to be converted.
-            if (bConverVideosChanged == true)
+            if (bConvertChanged == true)
             {
                 //比对视频和音频的格式是否一致，一致则采用无损合并
                 //设置无损合并标志
@@ -1440,9 +1436,9 @@ namespace SyvaVo.Media.FFMpeg
                                 break;
 
                             case 2:
-                                // wProductType 1 is a workstation. Version 5.2 is shared by XP x64
-                                // and Server 2003. SM_SERVERR2 tells 2003 from 2003 R2.
-                                if (osv.wProductType == 1 && Environment.Is64BitOperatingSystem)
+                                // Version 5.2 is shared by XP x64 (a workstation) and Server 2003.
+                                // SM_SERVERR2 tells 2003 from 2003 R2.
+                                if (osv.wProductType == VER_NT_WORKSTATION && Environment.Is64BitOperatingSystem)
                                 {
                                     system_name = "Microsoft Windows XP Professional x64 Edition";
                                 }
@@ -1465,7 +1461,7 @@ namespace SyvaVo.Media.FFMpeg
                         switch (osv.dwMinorVersion)
                         {
                             case 0:
-                                if (osv.wProductType == 1)
+                                if (osv.wProductType == VER_NT_WORKSTATION)
                                 {
                                     system_name = "Microsoft Windows Vista";
                                 }
@@ -1478,7 +1474,7 @@ namespace SyvaVo.Media.FFMpeg
                                 break;
 
                             case 1:
-                                if (osv.wProductType == 1)
+                                if (osv.wProductType == VER_NT_WORKSTATION)
                                 {
                                     system_name = "Microsoft Windows 7";
                                 }
@@ -1490,7 +1486,7 @@ namespace SyvaVo.Media.FFMpeg
                                 break;
 
                             case 2:
-                                if (osv.wProductType == 1)
+                                if (osv.wProductType == VER_NT_WORKSTATION)
                                 {
                                     system_name = "Microsoft Windows 8";
                                 }
@@ -1502,7 +1498,7 @@ namespace SyvaVo.Media.FFMpeg
                                 break;
 
                             case 3:
-                                if (osv.wProductType == 1)
+                                if (osv.wProductType == VER_NT_WORKSTATION)
                                 {
                                     system_name = "Microsoft Windows 8.1";
                                 }
@@ -1516,7 +1512,7 @@ namespace SyvaVo.Media.FFMpeg
                             // is not manifested for may be reported lower, so newer systems can
                             // show up as 6.2.
                             case 4:
-                                if (osv.wProductType == 1)
+                                if (osv.wProductType == VER_NT_WORKSTATION)
                                 {
                                     system_name = "Microsoft Windows 10";
                                 }
@@ -1528,7 +1524,7 @@ namespace SyvaVo.Media.FFMpeg
                         switch (osv.dwMinorVersion)
                         {
                             case 0:
-                                if (osv.wProductType == 1)
+                                if (osv.wProductType == VER_NT_WORKSTATION)
                                 {
                                     system_name = "Microsoft Windows 10";
                                 }
@@ -1571,7 +1567,6 @@ namespace SyvaVo.Media.FFMpeg
                 {
                     if (WNetGetConnection(originalPath.Substring(0, 2), sb, ref size) == 0)
                     {
-                        new DirectoryInfo(originalPath);
                         // The root is removed and the rest is appended to the remote share, so
                         // "Z:\a\b.mp4" with Z: mapped becomes the share's path plus "a\b.mp4".
                         string path = Path.GetFullPath(originalPath).Substring(Path.GetPathRoot(originalPath).Length);
