@@ -908,17 +908,12 @@ namespace SyvaVo.Media.FFMpeg
 
         private void SetExtractSubtitleParam(ConvertTask task, List<string> cmdargv)
         {
-            string arg = null;
-            arg = "-i";
-            cmdargv.Add(arg);
-            arg = task.in_file;
-            cmdargv.Add(arg);
-            arg = "-map";
-            cmdargv.Add(arg);
+            cmdargv.Add("-i");
+            cmdargv.Add(task.in_file);
+            cmdargv.Add("-map");
             // Selects the subtitle stream by its index among the subtitle streams of input 0, not
             // by its index among all streams.
-            arg = string.Format("0:s:{0}", task.subtitle_stream);
-            cmdargv.Add(arg);            
+            cmdargv.Add(string.Format("0:s:{0}", task.subtitle_stream));
         }
 
         private void SetContactFilesParam(ConvertTask task, List<string> cmdargv)
@@ -946,26 +941,19 @@ namespace SyvaVo.Media.FFMpeg
 
         private void SetExternalAudioParam(ConvertTask task, List<string> cmdargv)
         {
-            string arg = null;
             string af = null;
             this.SetTaskTimes(cmdargv);
             // When the external audio is longer than the video, it is trimmed to the video length.
             // These -ss and -t values must come before the "-i" they apply to.
             if (task.external_audioinfo.duration > task.duration)
             {
-                arg = "-ss";
-                cmdargv.Add(arg);
-                arg = "0";
-                cmdargv.Add(arg);
-                arg = "-t";
-                cmdargv.Add(arg);
-                arg = task.duration.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                cmdargv.Add(arg);
+                cmdargv.Add("-ss");
+                cmdargv.Add("0");
+                cmdargv.Add("-t");
+                cmdargv.Add(task.duration.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
-            arg = "-i";
-            cmdargv.Add(arg);
-            arg = task.external_audioinfo.audio_path;
-            cmdargv.Add(arg);
+            cmdargv.Add("-i");
+            cmdargv.Add(task.external_audioinfo.audio_path);
             // When the video is longer than the audio, the audio is padded with silence. This
             // can't be done with stream copy, so it is skipped when out_acname is "copy".
             if (task.duration > task.external_audioinfo.duration && string.Compare(task._out_acname, "copy") != 0)
@@ -974,61 +962,44 @@ namespace SyvaVo.Media.FFMpeg
             }
             if (!string.IsNullOrEmpty(af))
             {
-                arg = "-filter_complex";
-                cmdargv.Add(arg);
+                cmdargv.Add("-filter_complex");
                 cmdargv.Add(af);
-                arg = "-map";
-                cmdargv.Add(arg);
-                arg = "0:v:0";
-                cmdargv.Add(arg);
-                arg = "-map";
-                cmdargv.Add(arg);
-                arg = "[a0]";
-                cmdargv.Add(arg);
+                cmdargv.Add("-map");
+                cmdargv.Add("0:v:0");
+                cmdargv.Add("-map");
+                cmdargv.Add("[a0]");
             }
             else
             {
-                arg = "-map";
-                cmdargv.Add(arg);
-                arg = "0:v:0";
-                cmdargv.Add(arg);
-                arg = "-map";
-                cmdargv.Add(arg);
-                arg = "1:a:0";
-                cmdargv.Add(arg);
+                cmdargv.Add("-map");
+                cmdargv.Add("0:v:0");
+                cmdargv.Add("-map");
+                cmdargv.Add("1:a:0");
             }
             SetCommonParams(task, cmdargv);
             if ((task.subtitle_stream == -1 && (task.sub_info == null || string.IsNullOrEmpty(task.sub_info.subtitles_path))) || (task.sub_info != null && task.sub_info.sub_embedded_text))
             {
-                arg = "-sn";
-                cmdargv.Add(arg);
+                cmdargv.Add("-sn");
             }
             if (!string.IsNullOrEmpty(af))
             {
                 // apad makes the audio endless, so "-shortest" ends the output at the end of the
                 // video.
-                arg = "-shortest";
-                cmdargv.Add(arg);
+                cmdargv.Add("-shortest");
             }
         }
 
         private int SetCaptureParams(List<string> cmdargv)
         {
             // 拼接参数
-            string arg = null;
 
-            arg = "-y";
-            cmdargv.Add(arg);
+            cmdargv.Add("-y");
 
-            arg = "-f";
-            cmdargv.Add(arg);
-            arg = "image2";
-            cmdargv.Add(arg);
+            cmdargv.Add("-f");
+            cmdargv.Add("image2");
 
-            arg = "-vframes";
-            cmdargv.Add(arg);
-            arg = "1";
-            cmdargv.Add(arg);
+            cmdargv.Add("-vframes");
+            cmdargv.Add("1");
             return 0;
         }
 
@@ -1091,8 +1062,7 @@ namespace SyvaVo.Media.FFMpeg
             }
             if (!string.IsNullOrEmpty(filter_complex) || input_count > 1)
             {
-                arg = "-filter_complex";
-                cmdargv.Add(arg);
+                cmdargv.Add("-filter_complex");
                 if (input_count > 1)
                 {
                     // Joins every input's labelled segments with one concat filter. For example,
@@ -1133,8 +1103,7 @@ namespace SyvaVo.Media.FFMpeg
                 cmdargv.Add(filter_complex);
                 if (task.concat_type == ConcatType.VideoAndAudio)
                 {
-                    arg = "-t";
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-t");
                     cmdargv.Add(duration.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
@@ -1146,17 +1115,14 @@ namespace SyvaVo.Media.FFMpeg
                     // so the filler matches the speed-changed output.
                     if (task.video_stream == -1 || task.audio_stream == -1)
                     {
-                        arg = "-f";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-f");
                         cmdargv.Add("lavfi");
-                        arg = "-i";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-i");
                         if (task.video_stream == -1)
                         {
-                            arg = string.Format("color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}",
+                            cmdargv.Add(string.Format("color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}",
                                     task.out_reso_w, task.out_reso_h, Math.Abs(task.out_framerate - 0) > 0.000001 ? task.out_framerate :
-                                    (Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25), CommonClass.ConvertToSeconds((long)(duration / pts_rate)));
-                            cmdargv.Add(arg);
+                                    (Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25), CommonClass.ConvertToSeconds((long)(duration / pts_rate))));
                             // vorig records which kind of stream the generated input supplies, so
                             // it can be mapped from that input's index later. When both streams
                             // are missing, the audio branch below overwrites it with "a", so only
@@ -1165,8 +1131,7 @@ namespace SyvaVo.Media.FFMpeg
                         }
                         if (task.audio_stream == -1)
                         {
-                            arg = string.Format("aevalsrc=0:duration={0}", CommonClass.ConvertToSeconds((long)(duration / pts_rate)));
-                            cmdargv.Add(arg);
+                            cmdargv.Add(string.Format("aevalsrc=0:duration={0}", CommonClass.ConvertToSeconds((long)(duration / pts_rate))));
                             vorig = "a";
                         }
                     }
@@ -1174,15 +1139,12 @@ namespace SyvaVo.Media.FFMpeg
                 case ConcatType.Video:
                     if (task.video_stream == -1)
                     {
-                        arg = "-f";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-f");
                         cmdargv.Add("lavfi");
-                        arg = "-i";
-                        cmdargv.Add(arg);
-                        arg = string.Format("color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}",
+                        cmdargv.Add("-i");
+                        cmdargv.Add(string.Format("color=c=black:s={0}x{1}:r={2}:sar={0}/{1}:duration={3}",
                                 task.out_reso_w, task.out_reso_h, Math.Abs(task.out_framerate - 0) > 0.000001 ? task.out_framerate :
-                                (Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25), CommonClass.ConvertToSeconds(duration));
-                        cmdargv.Add(arg);
+                                (Math.Abs(task.in_framerate - 0) > 0.000001 ? task.in_framerate : 25), CommonClass.ConvertToSeconds(duration)));
                         // The black video from the generator becomes the video stream, so
                         // SetCommonParams writes video codec settings instead of "-vn".
                         task.video_stream = 0;
@@ -1191,13 +1153,10 @@ namespace SyvaVo.Media.FFMpeg
                 case ConcatType.Audio:
                     if (task.audio_stream == -1)
                     {
-                        arg = "-f";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-f");
                         cmdargv.Add("lavfi");
-                        arg = "-i";
-                        cmdargv.Add(arg);
-                        arg = string.Format("aevalsrc=0:duration={0}", CommonClass.ConvertToSeconds(duration));
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-i");
+                        cmdargv.Add(string.Format("aevalsrc=0:duration={0}", CommonClass.ConvertToSeconds(duration)));
                         // The silent audio from the generator becomes the audio stream, so
                         // SetCommonParams writes audio settings instead of "-an".
                         task.audio_stream = 0;
@@ -1207,8 +1166,7 @@ namespace SyvaVo.Media.FFMpeg
 
             if (vorig != null && string.Compare(vorig, "v") == 0)
             {
-                arg = "-map";
-                cmdargv.Add(arg);
+                cmdargv.Add("-map");
                 if (input_count > 1)
                 {
                     // Generated inputs come after all the clip inputs, so their index equals
@@ -1230,42 +1188,34 @@ namespace SyvaVo.Media.FFMpeg
                 {
                     if (task.video_stream != -1)
                     {
-                        arg = "-map";
-                        cmdargv.Add(arg);
-                        arg = "[v]";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-map");
+                        cmdargv.Add("[v]");
                     }
                     if (task.audio_stream != -1)
                     {
-                        arg = "-map";
-                        cmdargv.Add(arg);
-                        arg = "[a]";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-map");
+                        cmdargv.Add("[a]");
                     }
                 }
                 else
                 {
                     if (task.video_stream != -1)
                     {
-                        arg = "-map";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-map");
                         // A graph that refers to the input's video stream by specifier maps the
                         // source stream directly. Otherwise the filtered pad "[v0]" is mapped.
                         if (!string.IsNullOrEmpty(temp_filter_complex) && temp_filter_complex.Contains(":v:"))
                         {
-                            arg = "0:v:" + task.video_stream;
-                            cmdargv.Add(arg);
+                            cmdargv.Add("0:v:" + task.video_stream);
                         }
                         else
                         {
-                            arg = "[v0]";
-                            cmdargv.Add(arg);
+                            cmdargv.Add("[v0]");
                         }
                     }
                     if (task.audio_stream != -1)
                     {
-                        arg = "-map";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-map");
                         if (vorig != null && string.Compare(vorig, "[a0]") == 0)
                         {
                             cmdargv.Add("[a0]");
@@ -1286,15 +1236,12 @@ namespace SyvaVo.Media.FFMpeg
             {
                 if (task.video_stream != -1)
                 {
-                    arg = "-map";
-                    cmdargv.Add(arg);
-                    arg = "0:v:" + task.video_stream;
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-map");
+                    cmdargv.Add("0:v:" + task.video_stream);
                 }
                 if (task.audio_stream != -1)
                 {
-                    arg = "-map";
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-map");
                     // audio_index stays -1 when GetAudioIndex was not called or found nothing. In
                     // that case the first audio track of input 0 is used.
                     if (audio_index >= 0)
@@ -1310,8 +1257,7 @@ namespace SyvaVo.Media.FFMpeg
             }
             if (vorig != null && string.Compare(vorig, "a") == 0)
             {
-                arg = "-map";
-                cmdargv.Add(arg);
+                cmdargv.Add("-map");
                 if (input_count > 1)
                 {
                     arg = input_count + ":a:0";
@@ -1338,8 +1284,7 @@ namespace SyvaVo.Media.FFMpeg
             // when subtitle text is embedded. Only this combination produces "-sn".
             if ((task.subtitle_stream == -1 && (task.sub_info == null || string.IsNullOrEmpty(task.sub_info.subtitles_path))) || (task.sub_info != null && task.sub_info.sub_embedded_text))
             {
-                arg = "-sn";
-                cmdargv.Add(arg);
+                cmdargv.Add("-sn");
             }
 
             return 0;
@@ -1347,7 +1292,6 @@ namespace SyvaVo.Media.FFMpeg
 
         private int SetTaskTimes(List<string> cmdargv)
         {
-            string arg = null;
             if (_clip_time_list != null && _clip_time_list.Count > 0)
             {
                 for (int i = 0; i < _clip_time_list.Count; i++)
@@ -1357,22 +1301,16 @@ namespace SyvaVo.Media.FFMpeg
                     // that input.
                     if (_clip_time_list[i].start_time >= 0)
                     {
-                        arg = "-ss";
-                        cmdargv.Add(arg);
-                        arg = _clip_time_list[i].start_time.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-ss");
+                        cmdargv.Add(_clip_time_list[i].start_time.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     if (_clip_time_list[i].clip_duration > 0)
                     {
-                        arg = "-t";
-                        cmdargv.Add(arg);
-                        arg = _clip_time_list[i].clip_duration.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-t");
+                        cmdargv.Add(_clip_time_list[i].clip_duration.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
-                    arg = "-i";
-                    cmdargv.Add(arg);
-                    arg = _in_file;
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-i");
+                    cmdargv.Add(_in_file);
                 }
             }
             else
@@ -1386,16 +1324,13 @@ namespace SyvaVo.Media.FFMpeg
                         // real input is limited to the task duration.
                         if (_audio_stream == -1 || _video_stream == -1)
                         {
-                            arg = "-t";
-                            cmdargv.Add(arg);
+                            cmdargv.Add("-t");
                             cmdargv.Add("" + _duration);
                         }
                     }
 
-                    arg = "-i";
-                    cmdargv.Add(arg);
-                    arg = _in_file;
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-i");
+                    cmdargv.Add(_in_file);
                 }
             }
             return 0;
@@ -1652,97 +1587,70 @@ namespace SyvaVo.Media.FFMpeg
                         task.pix_format = "yuv420p";
                         if (!string.IsNullOrEmpty(task.out_vcname))
                         {
-                            arg = "-vcodec";
-                            cmdargv.Add(arg);
+                            cmdargv.Add("-vcodec");
 
                             // "divx5" is not a codec name the tool takes. It is written as mpeg4
                             // with the DX50 fourcc tag.
                             if (string.Compare(task.out_vcname, "divx5") == 0)
                             {
-                                arg = "mpeg4";
-                                cmdargv.Add(arg);
+                                cmdargv.Add("mpeg4");
                                 cmdargv.Add("-vtag");
                                 cmdargv.Add("DX50");
                             }
                             else
                             {
-                                arg = task.out_vcname;
-                                cmdargv.Add(arg);
+                                cmdargv.Add(task.out_vcname);
                             }
                             if (string.Compare(task.out_vcname, "libx264") == 0)
                             {
-                                arg = "-preset";
-                                cmdargv.Add(arg);
-                                arg = "veryfast";
-                                cmdargv.Add(arg);
-                                arg = "-profile:v";
-                                cmdargv.Add(arg);
-                                arg = task.h264_profile;
-                                cmdargv.Add(arg);
-                                arg = "-level";
-                                cmdargv.Add(arg);
-                                arg = task.h264_profile_level;
-                                cmdargv.Add(arg);
+                                cmdargv.Add("-preset");
+                                cmdargv.Add("veryfast");
+                                cmdargv.Add("-profile:v");
+                                cmdargv.Add(task.h264_profile);
+                                cmdargv.Add("-level");
+                                cmdargv.Add(task.h264_profile_level);
                                 if (task.highquality)
                                 {
-                                    arg = "-crf";
-                                    cmdargv.Add(arg);
-                                    arg = "1.0";
-                                    cmdargv.Add(arg);
+                                    cmdargv.Add("-crf");
+                                    cmdargv.Add("1.0");
                                 }
                                 else if (task.qscale >= 0)
                                 {
-                                    arg = "-crf";
-                                    cmdargv.Add(arg);
-                                    arg = "23";
-                                    cmdargv.Add(arg);
+                                    cmdargv.Add("-crf");
+                                    cmdargv.Add("23");
                                 }
                             }
                             else if (string.Compare(task.out_vcname, "libx265") == 0)
                             {
-                                arg = "-preset";
-                                cmdargv.Add(arg);
-                                arg = "ultrafast";
-                                cmdargv.Add(arg);
+                                cmdargv.Add("-preset");
+                                cmdargv.Add("ultrafast");
 
                                 if (task.highquality)
                                 {
-                                    arg = "-x265-params";
-                                    cmdargv.Add(arg);
-                                    arg = "crf=4";
-                                    cmdargv.Add(arg);
+                                    cmdargv.Add("-x265-params");
+                                    cmdargv.Add("crf=4");
                                 }
                                 else if (task.qscale >= 0)
                                 {
-                                    arg = "-x265-params";
-                                    cmdargv.Add(arg);
-                                    arg = "crf=28";
-                                    cmdargv.Add(arg);
+                                    cmdargv.Add("-x265-params");
+                                    cmdargv.Add("crf=28");
                                 }
                             }
                             else if (string.Compare(task.out_vcname, "libvpx") == 0)
                             {
                                 if (task.highquality)
                                 {
-                                    arg = "-qmax";
-                                    cmdargv.Add(arg);
-                                    arg = "6";
-                                    cmdargv.Add(arg);
-                                    arg = "-qmin";
-                                    cmdargv.Add(arg);
-                                    arg = "1";
-                                    cmdargv.Add(arg);
+                                    cmdargv.Add("-qmax");
+                                    cmdargv.Add("6");
+                                    cmdargv.Add("-qmin");
+                                    cmdargv.Add("1");
                                 }
                                 else if (task.qscale >= 0)
                                 {
-                                    arg = "-qmax";
-                                    cmdargv.Add(arg);
-                                    arg = "15";
-                                    cmdargv.Add(arg);
-                                    arg = "-qmin";
-                                    cmdargv.Add(arg);
-                                    arg = "6";
-                                    cmdargv.Add(arg);
+                                    cmdargv.Add("-qmax");
+                                    cmdargv.Add("15");
+                                    cmdargv.Add("-qmin");
+                                    cmdargv.Add("6");
                                 }
                                 // For libvpx, this value is sent as "-cpu-used" below instead of
                                 // "-threads".
@@ -1750,10 +1658,8 @@ namespace SyvaVo.Media.FFMpeg
                             }
                             else if (task.qscale >= 0)
                             {
-                                arg = "-qscale";
-                                cmdargv.Add(arg);
-                                arg = task.qscale.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                                cmdargv.Add(arg);
+                                cmdargv.Add("-qscale");
+                                cmdargv.Add(task.qscale.ToString(System.Globalization.CultureInfo.InvariantCulture));
                             }
                         }
                     }
@@ -1763,17 +1669,13 @@ namespace SyvaVo.Media.FFMpeg
                     {
                         if (string.Compare(task.out_vcname, "libvpx") == 0)
                         {
-                            arg = "-cpu-used";
-                            cmdargv.Add(arg);
-                            arg = Threads;
-                            cmdargv.Add(arg);
+                            cmdargv.Add("-cpu-used");
+                            cmdargv.Add(Threads);
                         }
                         else
                         {
-                            arg = "-threads";
-                            cmdargv.Add(arg);
-                            arg = Threads;
-                            cmdargv.Add(arg);
+                            cmdargv.Add("-threads");
+                            cmdargv.Add(Threads);
                         }
                     }
                     if (string.Compare(task.out_vcname, "dvvideo") == 0)
@@ -1800,27 +1702,21 @@ namespace SyvaVo.Media.FFMpeg
                     // -pix_fmt yuv420p
                     if (!string.IsNullOrEmpty(task.pix_format))
                     {
-                        arg = "-pix_fmt";
-                        cmdargv.Add(arg);
-                        arg = task.pix_format;
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-pix_fmt");
+                        cmdargv.Add(task.pix_format);
                     }
                     // -b:v 1230000
                     if (task.out_vbitrate != 0 && task.qscale < 0)
                     {
-                        arg = "-b:v";
-                        cmdargv.Add(arg);
-                        arg = task.out_vbitrate.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-b:v");
+                        cmdargv.Add(task.out_vbitrate.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     if (Math.Abs(task.out_framerate - 0.0) > 0.000001)
                     {
                         // -r 23.98
-                        arg = "-r";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-r");
                         // Rates of 1 or lower are written as "1.0".
-                        arg = task.out_framerate > 1.0 ? task.out_framerate.ToString(System.Globalization.CultureInfo.InvariantCulture) : "1.0";
-                        cmdargv.Add(arg);
+                        cmdargv.Add(task.out_framerate > 1.0 ? task.out_framerate.ToString(System.Globalization.CultureInfo.InvariantCulture) : "1.0");
                     }
 
                     if (task.out_reso_h != 0 && task.out_reso_w != 0)
@@ -1828,29 +1724,22 @@ namespace SyvaVo.Media.FFMpeg
                         // size or resolution
                         // -s: WxH
                         // -s 1280x720
-                        arg = "-s";
-                        cmdargv.Add(arg);
-                        arg = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}x{1}", task.out_reso_w, task.out_reso_h);// "-s 1280x720"
-                        cmdargv.Add(arg);
-                        arg = "-aspect";
-                        cmdargv.Add(arg);
-                        arg = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}:{1}", task.out_reso_w, task.out_reso_h);
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-s");
+                        cmdargv.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}x{1}", task.out_reso_w, task.out_reso_h));// "-s 1280x720"
+                        cmdargv.Add("-aspect");
+                        cmdargv.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}:{1}", task.out_reso_w, task.out_reso_h));
                     }
                 }
                 else if (!string.IsNullOrEmpty(task.out_vcname) && string.Compare(task.out_vcname, "copy") == 0)
                 {
-                    arg = "-vcodec";
-                    cmdargv.Add(arg);
-                    arg = task.out_vcname;
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-vcodec");
+                    cmdargv.Add(task.out_vcname);
                 }
             }
             else
             {
                 // not include video stream
-                arg = "-vn";
-                cmdargv.Add(arg);
+                cmdargv.Add("-vn");
             }
 
             if (task.audio_stream != -1)
@@ -1859,29 +1748,23 @@ namespace SyvaVo.Media.FFMpeg
                 {
                     if (!string.IsNullOrEmpty(task.out_acname))
                     {
-                        arg = "-acodec";
-                        cmdargv.Add(arg);
-                        arg = task.out_acname;
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-acodec");
+                        cmdargv.Add(task.out_acname);
                         // These encoders are given "-strict -2" so the tool will accept them.
                         if (string.Compare(task.out_acname, "dca") == 0 || string.Compare(task.out_acname, "aac") == 0)
                         {
                             // -strict
-                            arg = "-strict";
-                            cmdargv.Add(arg);
+                            cmdargv.Add("-strict");
                             // -2
-                            arg = "-2";
-                            cmdargv.Add(arg);
+                            cmdargv.Add("-2");
                         }
                     }
                     // An .m4r output is forced to the mp4 container. This comparison is
                     // case-sensitive.
                     if (string.Compare(Path.GetExtension(task.out_file), ".m4r") == 0)
                     {
-                        arg = "-f";
-                        cmdargv.Add(arg);
-                        arg = "mp4";
-                        cmdargv.Add(arg);
+                        cmdargv.Add("-f");
+                        cmdargv.Add("mp4");
                     }
 
                     // audio bitrate
@@ -1890,10 +1773,8 @@ namespace SyvaVo.Media.FFMpeg
                     {
                         task.out_abitrate = 128000;
                     }
-                    arg = "-b:a";
-                    cmdargv.Add(arg);
-                    arg = task.out_abitrate.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-b:a");
+                    cmdargv.Add(task.out_abitrate.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
                     // audio sample rate
                     // -ar 44100
@@ -1901,13 +1782,10 @@ namespace SyvaVo.Media.FFMpeg
                     {
                         task.out_samplerate = 44100;
                     }
-                    arg = "-ar";
-                    cmdargv.Add(arg);
-                    arg = task.out_samplerate.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-ar");
+                    cmdargv.Add(task.out_samplerate.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-                    arg = "-channel_layout";
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-channel_layout");
                     if (string.IsNullOrEmpty(task.out_channel_layout))
                     {
                         arg = "stereo";
@@ -1920,16 +1798,13 @@ namespace SyvaVo.Media.FFMpeg
                 }
                 else if (!string.IsNullOrEmpty(task.out_acname))
                 {
-                    arg = "-acodec";
-                    cmdargv.Add(arg);
-                    arg = task.out_acname;
-                    cmdargv.Add(arg);
+                    cmdargv.Add("-acodec");
+                    cmdargv.Add(task.out_acname);
                 }
             }
             else
             {
-                arg = "-an";
-                cmdargv.Add(arg);
+                cmdargv.Add("-an");
             }
             return 0;
         }        
