@@ -90,7 +90,7 @@ namespace SyvaVo.Media.FFMpeg
         AV_PKT_DATA_STEREO3D,
 
         /// <summary>
-        /// <para>Recommmends skipping the specified number of samples</para>
+        /// <para>Recommends skipping the specified number of samples</para>
         /// <para></para>
         /// <para>@code</para>
         /// <para>u32le number of samples to skip from start of this packet</para>

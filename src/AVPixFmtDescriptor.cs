@@ -4,12 +4,12 @@ using System.Runtime.InteropServices;
 namespace SyvaVo.Media.FFMpeg
 {
     /// <summary>
-    /// The field is named nme in this code. Names matter little to the marshaller, but order does:
-    /// nb_components and the shifts are single bytes and must stay byte-wide.
+    /// Names matter little to the marshaller, but order does: nb_components and the shifts are
+    /// single bytes and must stay byte-wide.
     /// </summary>
     public struct AVPixFmtDescriptor
     {
-        public IntPtr nme;
+        public IntPtr name;
 
         /// <summary>
         /// <para>Number of components in the pixel format.</para>

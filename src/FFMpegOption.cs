@@ -381,7 +381,7 @@ namespace SyvaVo.Media.FFMpeg
         {
             // Only flag-typed options return AV_DICT_APPEND, so repeated values accumulate instead
             // of replacing each other.
-            if ((AVOptionType)o.type !=(AVOptionType) FF_OPT_TYPE.FF_OPT_TYPE_FLAGS)
+            if (o.type != (AVOptionType)FF_OPT_TYPE.FF_OPT_TYPE_FLAGS)
                 return 0;
             return (int)AV_DICT.AV_DICT_APPEND;
         }
@@ -477,12 +477,12 @@ namespace SyvaVo.Media.FFMpeg
 
             for (i = 0; i < iCtx.nb_chapters; i++)
             {
-                IntPtr pTemp = chapters[i];
+                IntPtr pInChapter = chapters[i];
                 // long.MinValue marks an unset start time, as set by init_options, and is treated
                 // as 0 here.
                 long start_time = (ofile.start_time == long.MinValue ? 0 : ofile.start_time);
-                IntPtr iptr3;
-                AVChapter st = (AVChapter)System.Runtime.InteropServices.Marshal.PtrToStructure(pTemp, typeof(AVChapter));
+                IntPtr pOutChapter;
+                AVChapter st = (AVChapter)System.Runtime.InteropServices.Marshal.PtrToStructure(pInChapter, typeof(AVChapter));
 
 
                 // Converts the output start, relative to the input offset, into chapter units. For
@@ -500,10 +500,10 @@ namespace SyvaVo.Media.FFMpeg
                 // no later chapter is copied either.
                 if (rt != long.MaxValue && st.start > rt + ts_off)
                     break;
-                iptr3 = AVUtil.av_mallocz((uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(AVChapter)));
-                if (iptr3 == IntPtr.Zero)
+                pOutChapter = AVUtil.av_mallocz((uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(AVChapter)));
+                if (pOutChapter == IntPtr.Zero)
                     return AVERROR.ENOMEM;
-                AVChapter ch = (AVChapter)System.Runtime.InteropServices.Marshal.PtrToStructure(iptr3, typeof(AVChapter));
+                AVChapter ch = (AVChapter)System.Runtime.InteropServices.Marshal.PtrToStructure(pOutChapter, typeof(AVChapter));
                 ch.id = st.id;
                 ch.time_base = st.time_base;
 
@@ -516,10 +516,10 @@ namespace SyvaVo.Media.FFMpeg
                 if (copy_metadata != 0)
                     AVUtil.av_dict_copy(out ch.metadata, st.metadata, 0);
 
-                System.Runtime.InteropServices.Marshal.StructureToPtr(ch, iptr3, false);
+                System.Runtime.InteropServices.Marshal.StructureToPtr(ch, pOutChapter, false);
                 // Stores the pointer at the current count, then increments the count, so
                 // nb_chapters always matches the filled slots.
-                System.Runtime.InteropServices.Marshal.WriteIntPtr(oc.chapters, (int)oc.nb_chapters++*System.IntPtr.Size, iptr3);
+                System.Runtime.InteropServices.Marshal.WriteIntPtr(oc.chapters, (int)oc.nb_chapters++*System.IntPtr.Size, pOutChapter);
             }
 
             // Writes the managed copy back so the native context sees the new chapters pointer and

@@ -15,7 +15,7 @@ using Apowersoft.Utils.ID3;
     
       public string off;
 
-      public delegate int FuncArgCallback(OptionsContext ptr, string str1, string str2, BaseClass obj);
+      public delegate int FuncArgCallback(OptionsContext optctx, string opt, string arg, BaseClass obj);
 
     }
 public delegate int ParseArgCallback(OptionsContext optctx, string filename);
@@ -664,9 +664,9 @@ public delegate int ParseArgCallback(OptionsContext optctx, string filename);
     
       public string specifier;
     
-      public UStruct2 u;
+      public U u;
 
-      public struct UStruct2 {
+      public struct U {
       
         public string str;
       
